@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using TELREVIK.iOS.Native.Internals;
-using TELREVIK.iOS.Native.CoreFoundation;
 using TELREVIK.iOS.Native.Foundation;
 using TELREVIK.iOS.GameKit;
 
