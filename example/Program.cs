@@ -18,5 +18,14 @@ static class Program
 		player.authenticateHandler = (viewController, error) =>
 			Console.WriteLine("authenticated: {0}, playerID: {1}", player.authenticated, player.playerID);
 		player.LoadFriends((friends, error) => Console.WriteLine("friends: {0}", string.Join(", ", friends)));
+
+		GKAchievement achievement = new GKAchievement("first.win");
+		achievement.percentComplete = 100;
+		achievement.ReportAchievement(error => Console.WriteLine("reported first.win: {0}", error == null ? "ok" : "error " + error.code));
+		GKAchievement.LoadAchievements((achievements, error) =>
+		{
+			foreach (GKAchievement a in achievements)
+				Console.WriteLine("achievement {0}: {1}% completed={2} reported {3:u}", a.identifier, a.percentComplete, a.completed, a.lastReportedDate);
+		});
 	}
 }
