@@ -56,8 +56,9 @@ static void set(Obj *o, const char *k, const char *v)
 		o->p = realloc(o->p, (o->n + 1) * sizeof(Prop));
 		o->p[o->n++] = (Prop){ strdup(k), NULL };
 	}
+	v = (v && *v) ? strdup(v) : NULL;
 	free(o->p[i].v);
-	o->p[i].v = (v && *v) ? strdup(v) : NULL;
+	o->p[i].v = (char *)v;
 }
 
 static int geti(Obj *o, const char *k) { const char *v = get(o, k); return v ? atoi(v) : 0; }
@@ -109,11 +110,14 @@ static char *jq(const char *s)
 {
 	char *b, *q;
 	if (!s) return "null";
-	q = b = malloc(strlen(s) * 2 + 3);
+	q = b = malloc(strlen(s) * 6 + 3);
 	*q++ = '"';
 	for (; *s; s++) {
-		if (*s == '"' || *s == '\\') *q++ = '\\';
-		*q++ = *s;
+		if ((unsigned char)*s < ' ') q += sprintf(q, "\\u%04x", *s);
+		else {
+			if (*s == '"' || *s == '\\') *q++ = '\\';
+			*q++ = *s;
+		}
 	}
 	*q++ = '"';
 	*q = 0;
@@ -782,7 +786,7 @@ static Obj *turnMatch(Item *ids, int n)
 	seti(m, "status", 1);
 	set(m, "participants", jlist(parts, n, 0));
 	set(m, "currentParticipant", parts[0]);
-	seti(m, "matchDataMaximumSize", 4096);
+	seti(m, "matchDataMaximumSize", 65536);
 	return m;
 }
 
