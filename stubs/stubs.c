@@ -373,6 +373,16 @@ static int others(Item *out, int max, const char *skip)
 	return n;
 }
 
+/* The friends of the account on this device, not the account itself. */
+static int friends(Item *out)
+{
+	int n = 0;
+	for (int i = 0; i < nobj && n < 64; i++)
+		if (is(objs[i], "GKPlayer") && geti(objs[i], "friend") && !same(get(objs[i], "playerID"), get(local(), "playerID")))
+			strcpy(out[n++], get(objs[i], "playerID"));
+	return n;
+}
+
 char *UP_GKLocalPlayer_localPlayer(void) { return dup(local()->uuid); }
 GETS(GKPlayer, playerID)
 GETS(GKPlayer, alias)
@@ -405,14 +415,9 @@ static const char *needMe(void) { return me() ? "" : GKERR(6); }
 void UP_GKLocalPlayer_loadFriendsWithCompletionHandler_(const char *u, const char *key)
 {
 	Item it[64];
-	int n = 0;
-	if (me()) {
-		for (int i = 0; i < nobj && n < 64; i++)
-			if (is(objs[i], "GKPlayer") && geti(objs[i], "friend") && !same(get(objs[i], "playerID"), me()))
-				strcpy(it[n++], get(objs[i], "playerID"));
-		set(local(), "friends", jlist(it, n, 0));
-	}
-	call(key, "{\"friends\":%s,\"error\":%s}", me() ? jlist(it, n, 0) : "null", jq(needMe()));
+	int n = friends(it);
+	if (me()) set(local(), "friends", jlist(it, n, 0));
+	call(key, "{\"friends\":%s,\"error\":%s}", me() ? get(local(), "friends") : "null", jq(needMe()));
 }
 
 void UP_GKLocalPlayer_loadPlayersForIdentifiers_withCompletionHandler_(const char *ids, const char *key)
@@ -653,10 +658,10 @@ void UP_GKMatchmaker_queryPlayerGroupActivity_withCompletionHandler_(const char 
 
 void UP_GKMatchmaker_startBrowsingForNearbyPlayersWithReachableHandler_(const char *u, const char *key)
 {
+	Item it[64];
+	int n = friends(it);
 	set(find(u), "reachableHandler", key);
-	for (int i = 0; i < nobj; i++)
-		if (is(objs[i], "GKPlayer") && geti(objs[i], "friend") && !same(get(objs[i], "playerID"), get(local(), "playerID")))
-			call(get(find(u), "reachableHandler"), "{\"playerID\":%s,\"reachable\":true}", jq(get(objs[i], "playerID")));
+	for (int i = 0; i < n; i++) call(get(find(u), "reachableHandler"), "{\"playerID\":%s,\"reachable\":true}", jq(it[i]));
 }
 
 void UP_GKMatchmaker_stopBrowsingForNearbyPlayers(const char *u) { set(find(u), "reachableHandler", NULL); }
@@ -811,6 +816,9 @@ static void move(Obj *m, const char *e, const char *next, const char *d, const c
 	call(key, "{\"error\":%s}", jq(e));
 }
 
+/* The error a participant's call answers: 6 with no player, 22 where the player is not in the match. */
+static const char *memberError(Obj *m) { return !me() ? GKERR(6) : participant(m, me()) ? "" : GKERR(22); }
+
 static const char *first(const char *list)
 {
 	static Item it[64];
@@ -864,13 +872,13 @@ char *UP_GKTurnBasedMatch_get_participants(const char *u)
 
 void UP_GKTurnBasedMatch_acceptInviteWithCompletionHandler_(const char *u, const char *key)
 {
-	const char *e = !me() ? GKERR(6) : participant(find(u), me()) ? "" : GKERR(22);
+	const char *e = memberError(find(u));
 	call(key, "{\"match\":%s,\"error\":%s}", jq(*e ? "" : u), jq(e));
 }
 
 void UP_GKTurnBasedMatch_declineInviteWithCompletionHandler_(const char *u, const char *key)
 {
-	const char *e = !me() ? GKERR(6) : participant(find(u), me()) ? "" : GKERR(22);
+	const char *e = memberError(find(u));
 	if (!*e) set(participant(find(u), me()), "removed", "1");
 	call(key, "{\"error\":%s}", jq(e));
 }
@@ -909,7 +917,7 @@ void UP_GKTurnBasedMatch_participantQuitInTurnWithOutcome_nextParticipants_turnT
 
 void UP_GKTurnBasedMatch_participantQuitOutOfTurnWithOutcome_withCompletionHandler_(const char *u, int outcome, const char *key)
 {
-	const char *e = !me() ? GKERR(6) : participant(find(u), me()) ? "" : GKERR(22);
+	const char *e = memberError(find(u));
 	if (!*e) seti(participant(find(u), me()), "matchOutcome", outcome);
 	call(key, "{\"error\":%s}", jq(e));
 }
