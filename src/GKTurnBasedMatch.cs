@@ -230,9 +230,10 @@ namespace TELREVIK.iOS.Native.GameKit {
         public const double GKTurnTimeoutDefault = 604800d;
 
         /// <summary>
-        /// Zero is the value passed as the timeout when the turn should have no time limit.
+        /// Fifty-two weeks in seconds: 52 × 604,800 = 31,449,600. It is the value passed as the
+        /// timeout when the turn should have no time limit.
         /// </summary>
-        public const double GKTurnTimeoutNone = 0d;
+        public const double GKTurnTimeoutNone = 31449600d;
 
         public virtual string matchID {
             get {
