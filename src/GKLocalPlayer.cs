@@ -109,7 +109,7 @@ public class GKLocalPlayer : GKPlayer
 		// A null handler is passed to the native side as an empty string. Otherwise the handler is
 		// stored in _CallbackCache and the native call gets the key it returns. No owner is given
 		// because the method is static.
-		UP_GKLocalPlayer_loadPlayersForIdentifiers_withCompletionHandler_(_Serializer._Serialize(identifiers), completionHandler==null?"":(string)_CallbackCache._Add(_loadPlayersForIdentifiers_withCompletionHandler__completionHandler_callback, completionHandler, null));
+		UP_GKLocalPlayer_loadPlayersForIdentifiers_withCompletionHandler_(_Serializer._Serialize(identifiers), completionHandler==null?"":_CallbackCache._Add(_loadPlayersForIdentifiers_withCompletionHandler__completionHandler_callback, completionHandler, null));
 	}
 	/// <summary>
 	/// Reads the "players" and "error" entries the native side sends back. A missing key throws
@@ -141,7 +141,7 @@ public class GKLocalPlayer : GKPlayer
 		// Only a setter exists, since the handler lives in _CallbackCache and cannot be read back.
 		// Assigning null sends an empty string to the native side. This instance is stored as the
 		// callback's owner.
-		set { UP_GKLocalPlayer_set_authenticateHandler(Uuid, value==null?"":(string)_CallbackCache._Add(_set_authenticateHandler_value_callback, value, this)); }
+		set { UP_GKLocalPlayer_set_authenticateHandler(Uuid, value==null?"":_CallbackCache._Add(_set_authenticateHandler_value_callback, value, this)); }
 	}
 	/// <summary>
 	/// The view controller and error both pass through _ObjectCache, so a script can tell whether
@@ -181,7 +181,7 @@ public class GKLocalPlayer : GKPlayer
 	{
 		// Each call registers its own callback entry, so two quick calls hand the native side two
 		// separate keys.
-		UP_GKLocalPlayer_authenticateWithCompletionHandler_(Uuid, completionHandler==null?"":(string)_CallbackCache._Add(_authenticateWithCompletionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKLocalPlayer_authenticateWithCompletionHandler_(Uuid, completionHandler==null?"":_CallbackCache._Add(_authenticateWithCompletionHandler__completionHandler_callback, completionHandler, this));
 	}
 	private static object _authenticateWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 	{
@@ -195,7 +195,7 @@ public class GKLocalPlayer : GKPlayer
 	protected extern static void UP_GKLocalPlayer_loadDefaultLeaderboardCategoryIDWithCompletionHandler_(string objUuid, string completionHandler);
 	public virtual void LoadDefaultLeaderboardCategoryID(System.Action<string,NSError> completionHandler)
 	{
-		UP_GKLocalPlayer_loadDefaultLeaderboardCategoryIDWithCompletionHandler_(Uuid, completionHandler==null?"":(string)_CallbackCache._Add(_loadDefaultLeaderboardCategoryIDWithCompletionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKLocalPlayer_loadDefaultLeaderboardCategoryIDWithCompletionHandler_(Uuid, completionHandler==null?"":_CallbackCache._Add(_loadDefaultLeaderboardCategoryIDWithCompletionHandler__completionHandler_callback, completionHandler, this));
 	}
 	private static object _loadDefaultLeaderboardCategoryIDWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 	{
@@ -212,7 +212,7 @@ public class GKLocalPlayer : GKPlayer
 	protected extern static void UP_GKLocalPlayer_loadFriendsWithCompletionHandler_(string objUuid, string completionHandler);
 	public virtual void LoadFriends(System.Action<object[],NSError> completionHandler)
 	{
-		UP_GKLocalPlayer_loadFriendsWithCompletionHandler_(Uuid, completionHandler==null?"":(string)_CallbackCache._Add(_loadFriendsWithCompletionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKLocalPlayer_loadFriendsWithCompletionHandler_(Uuid, completionHandler==null?"":_CallbackCache._Add(_loadFriendsWithCompletionHandler__completionHandler_callback, completionHandler, this));
 	}
 	private static object _loadFriendsWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 	{
@@ -228,7 +228,7 @@ public class GKLocalPlayer : GKPlayer
 	public virtual void SetDefaultLeaderboardCategoryID(string categoryID, System.Action<NSError> completionHandler)
 	{
 		// categoryID is passed through as given, with no check for null or empty.
-		UP_GKLocalPlayer_setDefaultLeaderboardCategoryID_completionHandler_(Uuid, categoryID, completionHandler==null?"":(string)_CallbackCache._Add(_setDefaultLeaderboardCategoryID_completionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKLocalPlayer_setDefaultLeaderboardCategoryID_completionHandler_(Uuid, categoryID, completionHandler==null?"":_CallbackCache._Add(_setDefaultLeaderboardCategoryID_completionHandler__completionHandler_callback, completionHandler, this));
 	}
 	private static object _setDefaultLeaderboardCategoryID_completionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 	{

@@ -192,7 +192,7 @@ public class GKMatch : NSObject
 	protected extern static void UP_GKMatch_chooseBestHostPlayerWithCompletionHandler_(string objUuid, string completionHandler);
 	public virtual void ChooseBestHostPlayer(System.Action<string> completionHandler)
 	{
-		UP_GKMatch_chooseBestHostPlayerWithCompletionHandler_(Uuid, completionHandler==null?"":(string)_CallbackCache._Add(_chooseBestHostPlayerWithCompletionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKMatch_chooseBestHostPlayerWithCompletionHandler_(Uuid, completionHandler==null?"":_CallbackCache._Add(_chooseBestHostPlayerWithCompletionHandler__completionHandler_callback, completionHandler, this));
 	}
 	/// <summary>
 	/// Only a player id comes back, with no error argument.
@@ -216,7 +216,7 @@ public class GKMatch : NSObject
 	protected extern static void UP_GKMatch_rematchWithCompletionHandler_(string objUuid, string completionHandler);
 	public virtual void Rematch(System.Action<GKMatch,NSError> completionHandler)
 	{
-		UP_GKMatch_rematchWithCompletionHandler_(Uuid, completionHandler==null?"":(string)_CallbackCache._Add(_rematchWithCompletionHandler__completionHandler_callback, completionHandler, this));
+		UP_GKMatch_rematchWithCompletionHandler_(Uuid, completionHandler==null?"":_CallbackCache._Add(_rematchWithCompletionHandler__completionHandler_callback, completionHandler, this));
 	}
 	private static object _rematchWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 	{

@@ -313,7 +313,7 @@ namespace TELREVIK.iOS.Native.GameKit
 			set
 			{
 				// Null is passed to native code as an empty string, which stands for no delegate.
-				UP_GKSession_set_delegate(Uuid, (value != null) ? ((_IosBaseClass)value).Uuid : "");
+				UP_GKSession_set_delegate(Uuid, (value != null) ? value.Uuid : "");
 			}
 		}
 
@@ -394,7 +394,7 @@ namespace TELREVIK.iOS.Native.GameKit
 		/// </summary>
 		public virtual bool AcceptConnectionFromPeer(string peerID, Foundation.NSError error)
 		{
-			return UP_GKSession_acceptConnectionFromPeer_error_(Uuid, peerID, (error != null) ? ((_IosBaseClass)error).Uuid : "");
+			return UP_GKSession_acceptConnectionFromPeer_error_(Uuid, peerID, (error != null) ? error.Uuid : "");
 		}
 
 		[System.Runtime.InteropServices.DllImport ("__Internal", EntryPoint="UP_GKSession_cancelConnectToPeer_")]
@@ -488,7 +488,7 @@ namespace TELREVIK.iOS.Native.GameKit
 		/// </summary>
 		public virtual bool SendData(Foundation.NSData data, object[] peers, GKSendDataMode mode, Foundation.NSError error)
 		{
-			return UP_GKSession_sendData_toPeers_withDataMode_error_(Uuid, (data != null) ? ((_IosBaseClass)data).Uuid : "", _Serializer._Serialize(peers), (int)mode, (error != null) ? ((_IosBaseClass)error).Uuid : "");
+			return UP_GKSession_sendData_toPeers_withDataMode_error_(Uuid, (data != null) ? data.Uuid : "", _Serializer._Serialize(peers), (int)mode, (error != null) ? error.Uuid : "");
 		}
 
 		[System.Runtime.InteropServices.DllImport ("__Internal", EntryPoint="UP_GKSession_sendDataToAllPeers_withDataMode_error_")]
@@ -496,7 +496,7 @@ namespace TELREVIK.iOS.Native.GameKit
 
 		public virtual bool SendDataToAllPeers(Foundation.NSData data, GKSendDataMode mode, Foundation.NSError error)
 		{
-			return UP_GKSession_sendDataToAllPeers_withDataMode_error_(Uuid, (data != null) ? ((_IosBaseClass)data).Uuid : "", (int)mode, (error != null) ? ((_IosBaseClass)error).Uuid : "");
+			return UP_GKSession_sendDataToAllPeers_withDataMode_error_(Uuid, (data != null) ? data.Uuid : "", (int)mode, (error != null) ? error.Uuid : "");
 		}
 
 		[System.Runtime.InteropServices.DllImport ("__Internal", EntryPoint="UP_GKSession_setDataReceiveHandler_withContext_")]
@@ -508,7 +508,7 @@ namespace TELREVIK.iOS.Native.GameKit
 		/// </summary>
 		public virtual void SetDataReceiveHandler(GKSessionDataDelegate handler, string context)
 		{
-			UP_GKSession_setDataReceiveHandler_withContext_(Uuid, (handler != null) ? ((_IosBaseClass)handler).Uuid : "", context);
+			UP_GKSession_setDataReceiveHandler_withContext_(Uuid, (handler != null) ? handler.Uuid : "", context);
 		}
 #endregion
 	}
