@@ -378,10 +378,9 @@ namespace TELREVIK.iOS.Native.GameKit
 		{
 			get
 			{
-				int ret = UP_GKSession_get_sessionMode(Uuid);
 				// The native int is cast to the enum without checking, so a value the enum does
 				// not define still comes through as an undefined GKSessionMode.
-				return (GKSessionMode)ret;
+				return (GKSessionMode)UP_GKSession_get_sessionMode(Uuid);
 			}
 		}
 

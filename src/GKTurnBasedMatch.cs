@@ -192,8 +192,7 @@ namespace TELREVIK.iOS.Native.GameKit {
                 // tick is 100 ns. For example, 1.5 s becomes 15,000,000 ticks. Ticks count from
                 // 0001-01-01 UTC, so the native value must be seconds measured from that point or
                 // the date will be wrong. The cast to long truncates any fraction of a tick.
-                DateTime ret = new DateTime((long)(UP_GKTurnBasedMatch_get_creationDate(Uuid) * 1e+07), DateTimeKind.Utc);
-                return ret;
+                return new DateTime((long)(UP_GKTurnBasedMatch_get_creationDate(Uuid) * 1e+07), DateTimeKind.Utc);
             }
         }
 
@@ -218,8 +217,7 @@ namespace TELREVIK.iOS.Native.GameKit {
         public virtual uint matchDataMaximumSize {
             get {
                 // The native value is unsigned, so it is never negative.
-                uint ret = UP_GKTurnBasedMatch_get_matchDataMaximumSize(Uuid);
-                return ret;
+                return UP_GKTurnBasedMatch_get_matchDataMaximumSize(Uuid);
             }
         }
         
@@ -237,15 +235,13 @@ namespace TELREVIK.iOS.Native.GameKit {
 
         public virtual string matchID {
             get {
-                string ret = UP_GKTurnBasedMatch_get_matchID(Uuid);
-                return ret;
+                return UP_GKTurnBasedMatch_get_matchID(Uuid);
             }
         }
 
         public virtual string message {
             get {
-                string ret = UP_GKTurnBasedMatch_get_message(Uuid);
-                return ret;
+                return UP_GKTurnBasedMatch_get_message(Uuid);
             }
             set {
                 // Assigning a value sends it straight to the native object; nothing is kept on the
@@ -265,10 +261,9 @@ namespace TELREVIK.iOS.Native.GameKit {
 
         public virtual GKTurnBasedMatchStatus status {
             get {
-                int ret = UP_GKTurnBasedMatch_get_status(Uuid);
                 // The raw int is cast without a check, so a value with no matching enum member
                 // still comes through as an unnamed GKTurnBasedMatchStatus.
-                return (GKTurnBasedMatchStatus)ret;
+                return (GKTurnBasedMatchStatus)UP_GKTurnBasedMatch_get_status(Uuid);
             }
         }
 

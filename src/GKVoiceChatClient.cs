@@ -145,8 +145,7 @@ namespace TELREVIK.iOS.Native.GameKit {
 		/// </summary>
 		private static object _set__participantID_handler_value_callback(System.Delegate _callbackGeneric, System.Collections.Generic.Dictionary<string, object> args) {
 			var _callback = _callbackGeneric as System.Func<System.String>;
-			var res = _Serializer._Serialize(_callback());
-			return res;
+			return _Serializer._Serialize(_callback());
 		}
 
 		System.Action<GKVoiceChatService, System.String, NSError> _voiceChatService_didNotStartWithParticipantID_error__handler {

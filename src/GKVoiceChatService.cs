@@ -131,8 +131,7 @@ namespace TELREVIK.iOS.Native.GameKit {
 		}
 
 		public static System.Boolean IsVoIPAllowed() {
-			System.Boolean ret0 = UP_GKVoiceChatService_isVoIPAllowed();
-			return ret0;
+			return UP_GKVoiceChatService_isVoIPAllowed();
 		}
 
 		#endregion
@@ -152,46 +151,40 @@ namespace TELREVIK.iOS.Native.GameKit {
 
 		public virtual System.Boolean inputMeteringEnabled {
 			get {
-				System.Boolean ret0 = UP_GKVoiceChatService_get_inputMeteringEnabled(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_inputMeteringEnabled(this.Uuid);
 			}
 			set { UP_GKVoiceChatService_set_inputMeteringEnabled(this.Uuid, value); }
 		}
 
 		public virtual System.Single inputMeterLevel {
 			get {
-				System.Single ret0 = UP_GKVoiceChatService_get_inputMeterLevel(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_inputMeterLevel(this.Uuid);
 			}
 		}
 
 		public virtual System.Boolean microphoneMuted {
 			get {
-				System.Boolean ret0 = UP_GKVoiceChatService_get_microphoneMuted(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_microphoneMuted(this.Uuid);
 			}
 			set { UP_GKVoiceChatService_set_microphoneMuted(this.Uuid, value); }
 		}
 
 		public virtual System.Boolean outputMeteringEnabled {
 			get {
-				System.Boolean ret0 = UP_GKVoiceChatService_get_outputMeteringEnabled(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_outputMeteringEnabled(this.Uuid);
 			}
 			set { UP_GKVoiceChatService_set_outputMeteringEnabled(this.Uuid, value); }
 		}
 
 		public virtual System.Single outputMeterLevel {
 			get {
-				System.Single ret0 = UP_GKVoiceChatService_get_outputMeterLevel(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_outputMeterLevel(this.Uuid);
 			}
 		}
 
 		public virtual System.Single remoteParticipantVolume {
 			get {
-				System.Single ret0 = UP_GKVoiceChatService_get_remoteParticipantVolume(this.Uuid);
-				return ret0;
+				return UP_GKVoiceChatService_get_remoteParticipantVolume(this.Uuid);
 			}
 			set { UP_GKVoiceChatService_set_remoteParticipantVolume(this.Uuid, value); }
 		}
@@ -205,8 +198,7 @@ namespace TELREVIK.iOS.Native.GameKit {
 		/// object passes in by ID and no error is handed back.
 		/// </summary>
 		public virtual System.Boolean AcceptCallID(System.Int32 callID, NSError error) {
-			System.Boolean ret0 = UP_GKVoiceChatService_acceptCallID_error_(this.Uuid, callID, error != null ? error.Uuid : "");
-			return ret0;
+			return UP_GKVoiceChatService_acceptCallID_error_(this.Uuid, callID, error != null ? error.Uuid : "");
 		}
 
 		public virtual void DenyCallID(System.Int32 callID) {
@@ -229,8 +221,7 @@ namespace TELREVIK.iOS.Native.GameKit {
 		/// Returns the native success flag. Null error is sent as an empty ID, as in AcceptCallID.
 		/// </summary>
 		public virtual System.Boolean StartVoiceChat(System.String participantID, NSError error) {
-			System.Boolean ret0 = UP_GKVoiceChatService_startVoiceChatWithParticipantID_error_(this.Uuid, participantID, error != null ? error.Uuid : "");
-			return ret0;
+			return UP_GKVoiceChatService_startVoiceChatWithParticipantID_error_(this.Uuid, participantID, error != null ? error.Uuid : "");
 		}
 
 		public virtual void StopVoiceChat(System.String participantID) {
