@@ -210,7 +210,7 @@ namespace TELREVIK.iOS.Native.GameKit
 				// 100 ns ticks. For example, 1.5 s becomes 15,000,000 ticks. The cast drops
 				// anything below one tick. A negative or too-large value throws
 				// ArgumentOutOfRangeException.
-				return new DateTime((long)(UP_GKAchievement_get_lastReportedDate(Uuid) * 10000000), DateTimeKind.Utc);
+				return new DateTime((long)(UP_GKAchievement_get_lastReportedDate(Uuid) * TimeSpan.TicksPerSecond), DateTimeKind.Utc);
 			}
 		}
 

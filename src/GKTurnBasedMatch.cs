@@ -188,11 +188,11 @@ namespace TELREVIK.iOS.Native.GameKit {
 
         public virtual DateTime creationDate {
             get {
-                // The native value is taken as seconds and multiplied by 1e7 because one DateTime
-                // tick is 100 ns. For example, 1.5 s becomes 15,000,000 ticks. Ticks count from
-                // 0001-01-01 UTC, so the native value must be seconds measured from that point or
-                // the date will be wrong. The cast to long truncates any fraction of a tick.
-                return new DateTime((long)(UP_GKTurnBasedMatch_get_creationDate(Uuid) * 1e+07), DateTimeKind.Utc);
+                // The native value is taken as seconds and multiplied by the ticks in a second, as
+                // one DateTime tick is 100 ns. For example, 1.5 s becomes 15,000,000 ticks. Ticks
+                // count from 0001-01-01 UTC, so the native value must be seconds measured from that
+                // point or the date will be wrong. The cast to long truncates any fraction of a tick.
+                return new DateTime((long)(UP_GKTurnBasedMatch_get_creationDate(Uuid) * TimeSpan.TicksPerSecond), DateTimeKind.Utc);
             }
         }
 
