@@ -136,11 +136,11 @@ namespace TELREVIK.iOS.Native.GameKit
 		private static object _loadAchievementsWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 		{
 			var _callback = _callbackGeneric as Action<object[], NSError>;
-			object[] arg1 = _Serializer._Deserialize(args["achievements"]) as object[];
-			NSError arg2 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			object[] achievements = _Serializer._Deserialize(args["achievements"]) as object[];
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
 			// A handler of any other delegate type makes _callback null, and this call then
 			// throws.
-			_callback(arg1, arg2);
+			_callback(achievements, error);
 			return null;
 		}
 
@@ -153,8 +153,8 @@ namespace TELREVIK.iOS.Native.GameKit
 		private static object _reportAchievements_withCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 		{
 			var _callback = _callbackGeneric as Action<NSError>;
-			NSError arg1 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
-			_callback(arg1);
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			_callback(error);
 			return null;
 		}
 
@@ -166,8 +166,8 @@ namespace TELREVIK.iOS.Native.GameKit
 		private static object _resetAchievementsWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 		{
 			var _callback = _callbackGeneric as Action<NSError>;
-			NSError arg1 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
-			_callback(arg1);
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			_callback(error);
 			return null;
 		}
 
@@ -257,8 +257,8 @@ namespace TELREVIK.iOS.Native.GameKit
 		private static object _reportAchievementWithCompletionHandler__completionHandler_callback(Delegate _callbackGeneric, Dictionary<string, object> args)
 		{
 			var _callback = _callbackGeneric as Action<NSError>;
-			NSError arg1 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
-			_callback(arg1);
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			_callback(error);
 			return null;
 		}
 
@@ -271,9 +271,9 @@ namespace TELREVIK.iOS.Native.GameKit
 		{
 			var _callback = _callbackGeneric as Action<object[], NSError>;
 			// Results arrive under the "challengeablePlayerIDs" key, not "achievements".
-			object[] arg1 = _Serializer._Deserialize(args["challengeablePlayerIDs"]) as object[];
-			NSError arg2 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
-			_callback(arg1, arg2);
+			object[] challengeablePlayerIDs = _Serializer._Deserialize(args["challengeablePlayerIDs"]) as object[];
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			_callback(challengeablePlayerIDs, error);
 			return null;
 		}
 	}

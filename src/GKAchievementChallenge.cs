@@ -72,9 +72,9 @@ namespace TELREVIK.iOS.Native.GameKit
 			var _callback = _callbackGeneric as Action<object[], NSError>;
 			// Received challenges arrive under the "challenges" key. A value that is not an array
 			// yields null.
-			object[] arg1 = _Serializer._Deserialize(args["challenges"]) as object[];
-			NSError arg2 = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
-			_callback(arg1, arg2);
+			object[] challenges = _Serializer._Deserialize(args["challenges"]) as object[];
+			NSError error = _ObjectCache._Create(typeof(NSError), args["error"] as string) as NSError;
+			_callback(challenges, error);
 			return null;
 		}
 

@@ -77,10 +77,10 @@ namespace TELREVIK.iOS.Native.GameKit {
 			// Compared against each method's DeclaringType. A subclass that overrides nothing
 			// still reports GKVoiceChatClient, and that selector stays off the optionals list.
 			System.Type self = typeof(GKVoiceChatClient);
-			System.Collections.Generic.List<string> res = new System.Collections.Generic.List<string> ();
+			System.Collections.Generic.List<string> optional = new System.Collections.Generic.List<string> ();
 
 			// ParticipantID is abstract and must always be answered, so it is wired with no
-			// override check and is never added to res.
+			// override check and is never listed as optional.
 			this._participantID_handler_ref = this.ParticipantID;
 			this._participantID_handler = this._participantID_handler_ref;
 			// Binding through a delegate resolves the virtual call, so Method.DeclaringType names
@@ -90,22 +90,22 @@ namespace TELREVIK.iOS.Native.GameKit {
 				// instance lives.
 				this._voiceChatService_didNotStartWithParticipantID_error__handler_ref = this.DidNotStart;
 				this._voiceChatService_didNotStartWithParticipantID_error__handler = this._voiceChatService_didNotStartWithParticipantID_error__handler_ref;
-				res.Add("voiceChatService:didNotStartWithParticipantID:error:");
+				optional.Add("voiceChatService:didNotStartWithParticipantID:error:");
 			}
 			if (new System.Action<GKVoiceChatService, System.String, System.Int32>(this.DidReceiveInvitation).Method.DeclaringType != self) {
 				this._voiceChatService_didReceiveInvitationFromParticipantID_callID__handler_ref = this.DidReceiveInvitation;
 				this._voiceChatService_didReceiveInvitationFromParticipantID_callID__handler = this._voiceChatService_didReceiveInvitationFromParticipantID_callID__handler_ref;
-				res.Add("voiceChatService:didReceiveInvitationFromParticipantID:callID:");
+				optional.Add("voiceChatService:didReceiveInvitationFromParticipantID:callID:");
 			}
 			if (new System.Action<GKVoiceChatService, System.String>(this.DidStart).Method.DeclaringType != self) {
 				this._voiceChatService_didStartWithParticipantID__handler_ref = this.DidStart;
 				this._voiceChatService_didStartWithParticipantID__handler = this._voiceChatService_didStartWithParticipantID__handler_ref;
-				res.Add("voiceChatService:didStartWithParticipantID:");
+				optional.Add("voiceChatService:didStartWithParticipantID:");
 			}
 			if (new System.Action<GKVoiceChatService, System.String, NSError>(this.DidStop).Method.DeclaringType != self) {
 				this._voiceChatService_didStopWithParticipantID_error__handler_ref = this.DidStop;
 				this._voiceChatService_didStopWithParticipantID_error__handler = this._voiceChatService_didStopWithParticipantID_error__handler_ref;
-				res.Add("voiceChatService:didStopWithParticipantID:error:");
+				optional.Add("voiceChatService:didStopWithParticipantID:error:");
 			}
 			
 			{
@@ -118,12 +118,12 @@ namespace TELREVIK.iOS.Native.GameKit {
 			if (new System.Action<GKVoiceChatService, NSData, System.String>(this.SendRealTime).Method.DeclaringType != self) {
 				this._voiceChatService_sendRealTimeData_toParticipantID__handler_ref = this.SendRealTime;
 				this._voiceChatService_sendRealTimeData_toParticipantID__handler = this._voiceChatService_sendRealTimeData_toParticipantID__handler_ref;
-				res.Add("voiceChatService:sendRealTimeData:toParticipantID:");
+				optional.Add("voiceChatService:sendRealTimeData:toParticipantID:");
 			}
 			
 			// When nothing optional is overridden, the native call is skipped entirely.
-			if (res.Count > 0) {
-				_IosBaseDelegate.UP_ProtocolBase_add_optionals(this.Uuid, _Serializer._Serialize(res));
+			if (optional.Count > 0) {
+				_IosBaseDelegate.UP_ProtocolBase_add_optionals(this.Uuid, _Serializer._Serialize(optional));
 			}
 		}
 

@@ -126,8 +126,8 @@ namespace TELREVIK.iOS.Native.GameKit {
 		/// to the same wrapper.
 		/// </summary>
 		public static GKVoiceChatService DefaultVoiceChatService() {
-			string ret0 = UP_GKVoiceChatService_defaultVoiceChatService();
-			return _ObjectCache._Create(typeof(GKVoiceChatService), ret0) as GKVoiceChatService;
+			string uuid = UP_GKVoiceChatService_defaultVoiceChatService();
+			return _ObjectCache._Create(typeof(GKVoiceChatService), uuid) as GKVoiceChatService;
 		}
 
 		public static System.Boolean IsVoIPAllowed() {
@@ -140,10 +140,10 @@ namespace TELREVIK.iOS.Native.GameKit {
 
 		public virtual GKVoiceChatClient client {
 			get {
-				string ret0 = UP_GKVoiceChatService_get_client(this.Uuid);
+				string uuid = UP_GKVoiceChatService_get_client(this.Uuid);
 				// Wraps the ID the native side returns. Passing it through the object cache lets
 				// it resolve to the game's own subclass instance.
-				return _ObjectCache._Create(typeof(GKVoiceChatClient), ret0) as GKVoiceChatClient;
+				return _ObjectCache._Create(typeof(GKVoiceChatClient), uuid) as GKVoiceChatClient;
 			}
 			// Null detaches the client by sending an empty ID.
 			set { UP_GKVoiceChatService_set_client(this.Uuid, value != null ? value.Uuid : ""); }
