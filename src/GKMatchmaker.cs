@@ -38,7 +38,6 @@ namespace TELREVIK.iOS.Native.GameKit
 		#region Constructors
 		public GKMatchmaker(_IosBaseClass._NewHelper helper) : base(helper) {}
 
-		/*! @brief . */
 		public GKMatchmaker(_IosBaseClass._NewHelper helper, string uuid) : base(helper)
 		{
 			// This constructor wraps an existing native object by its handle instead of allocating
@@ -53,7 +52,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			TELREVIK.iOS.GameKit.GameKitXT._Init();
 		}
 			
-		/*! @brief %location%. */
 		public GKMatchmaker() : base(_IosBaseClass._newHelper)
 		{
 			string uuid = UP_NSObject_alloc_init("GKMatchmaker");
@@ -70,7 +68,6 @@ namespace TELREVIK.iOS.Native.GameKit
 		}
 		#endregion
 		#region Public Class Functions
-		/*! @brief %location%. */
 		public static bool InstancesRespondToSelector(string selectorName)
 		{
 			return NSObject.UP_NSObject_instancesRespondToSelector("GKMatchmaker", selectorName);
@@ -99,7 +96,6 @@ namespace TELREVIK.iOS.Native.GameKit
 		#endregion
 		#region Properties
 
-		/*! @brief . */
 		public virtual System.Action<GKInvite, object[]> inviteHandler {
 			// A non-null handler is registered in the callback cache together with this instance,
 			// and the string key it returns is what native code uses to call back into the static
@@ -128,7 +124,6 @@ namespace TELREVIK.iOS.Native.GameKit
 		#endregion
 		#region Methods
 
-		/*! @brief . */
 		public virtual void AddPlayersToMatch(GKMatch match, GKMatchRequest matchRequest, System.Action<NSError> completionHandler)
 		{
 			// Each reference argument becomes its native handle, with an empty string for null;
@@ -148,19 +143,16 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void Cancel()
 		{
 			UP_GKMatchmaker_cancel(Uuid);
 		}
 
-		/*! @brief . */
 		public virtual void CancelInviteToPlayer(string playerID)
 		{
 			UP_GKMatchmaker_cancelInviteToPlayer_(Uuid, playerID);
 		}
 
-		/*! @brief . */
 		public virtual void FindMatch(GKMatchRequest request, System.Action<GKMatch, NSError> completionHandler)
 		{
 			// The request and handler are reduced to handle strings before the call; the match
@@ -181,7 +173,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void FindPlayers(GKMatchRequest request, System.Action<object[], NSError> completionHandler)
 		{
 			// Hosted requests return player identifiers rather than a match object.
@@ -199,13 +190,11 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void FinishMatchmaking(GKMatch match)
 		{
 			UP_GKMatchmaker_finishMatchmakingForMatch_(Uuid, match == null ? "" : match.Uuid);
 		}
 
-		/*! @brief . */
 		public virtual void Match(GKInvite invite, System.Action<GKMatch, NSError> completionHandler)
 		{
 			// A null invite is sent as an empty handle.
@@ -221,7 +210,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void QueryActivity(System.Action<int, NSError> completionHandler)
 		{
 			// The activity count is delivered asynchronously through the dispatcher below.
@@ -240,7 +228,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void QueryPlayerGroupActivity(uint playerGroup, System.Action<int, NSError> completionHandler)
 		{
 			// playerGroup is passed as an unsigned integer directly, not as a handle string.
@@ -258,7 +245,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void StartBrowsing(System.Action<string, bool> reachableHandler)
 		{
 			// The reachable handler can fire many times, once for each change in a nearby player's
@@ -277,7 +263,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			return null;
 		}
 
-		/*! @brief . */
 		public virtual void StopBrowsing()
 		{
 			UP_GKMatchmaker_stopBrowsingForNearbyPlayers(Uuid);

@@ -35,13 +35,11 @@ namespace TELREVIK.iOS.Native.GameKit
 		#region Constructors
 		public GKMatchmakerViewController(_IosBaseClass._NewHelper helper) : base(helper) {}
 
-		/*! @brief . */
 		public GKMatchmakerViewController(_IosBaseClass._NewHelper helper, string uuid) : base(helper)
 		{
 			_Init("GKMatchmakerViewController", uuid);
 		}
 
-		/*! @location . */
 		public GKMatchmakerViewController() : base(_IosBaseClass._newHelper)
 		{
 			string uuid = UP_NSObject_alloc_init("GKMatchmakerViewController");
@@ -55,7 +53,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			}
 		}
 
-		/*! @brief . */
 		public GKMatchmakerViewController(GKInvite invite) : base(_IosBaseClass._newHelper)
 		{
 			// A null invite is passed as an empty handle; if native initialisation fails the
@@ -71,7 +68,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			}
 		}
 
-		/*! @brief . */
 		public GKMatchmakerViewController(GKMatchRequest request) : base(_IosBaseClass._newHelper)
 		{
 			// A null request is passed as an empty handle, under the same failure rule as the
@@ -93,7 +89,6 @@ namespace TELREVIK.iOS.Native.GameKit
 		}
 		#endregion
 		#region Public Class Functions
-		/*! @brief %location%. */
 		public static bool InstancesRespondToSelector(string selectorName)
 		{
 			return NSObject.UP_NSObject_instancesRespondToSelector("GKMatchmakerViewController", selectorName);
@@ -108,19 +103,16 @@ namespace TELREVIK.iOS.Native.GameKit
 		#endregion
 		#region Properties
 
-		/*! @brief . */
 		public virtual string defaultInvitationMessage {
 			get { return UP_GKMatchmakerViewController_get_defaultInvitationMessage(Uuid); }
 			set { UP_GKMatchmakerViewController_set_defaultInvitationMessage(Uuid, value); }
 		}
 
-		/*! @brief . */
 		public virtual bool hosted {
 			get { return UP_GKMatchmakerViewController_get_hosted(Uuid); }
 			set { UP_GKMatchmakerViewController_set_hosted(Uuid, value); }
 		}
 
-		/*! @brief . */
 		public virtual GKMatchmakerViewControllerDelegate matchmakerDelegate {
 			// The getter returns whatever delegate the native side holds, wrapped through the
 			// object cache. It is compared against the private delegate when an event is added.
@@ -128,7 +120,6 @@ namespace TELREVIK.iOS.Native.GameKit
 			set { UP_GKMatchmakerViewController_set_matchmakerDelegate(Uuid, value == null ? "" : value.Uuid); }
 		}
 
-		/*! @brief . */
 		public virtual GKMatchRequest matchRequest {
 			get { string objUuid = UP_GKMatchmakerViewController_get_matchRequest(Uuid); return _ObjectCache._Create(typeof(GKMatchRequest), objUuid) as GKMatchRequest; }
 		}
@@ -261,19 +252,16 @@ namespace TELREVIK.iOS.Native.GameKit
 		#endregion
 		#region Methods
 
-		/*! @brief . */
 		public virtual void AddPlayersToMatch(GKMatch match)
 		{
 			UP_GKMatchmakerViewController_addPlayersToMatch_(Uuid, match == null ? "" : match.Uuid);
 		}
 
-		/*! @brief . */
 		public virtual void SetHostedPlayer(string playerID, bool connected)
 		{
 			UP_GKMatchmakerViewController_setHostedPlayer_connected_(Uuid, playerID, connected);
 		}
 
-		/*! @brief . */
 		public virtual void SetHostedPlayerReady(string playerID)
 		{
 			UP_GKMatchmakerViewController_setHostedPlayerReady_(Uuid, playerID);
